@@ -12,16 +12,18 @@ namespace CompileTest
     {
         private static void Main(string[] args)
         {
-            new Program();
+            new Program(args);
         }
 
         /// <summary>
-        /// False unless set, so the in-memory branch runs by default.
+        /// Set by the start argument /exe; false without it, so the in-memory branch runs by default.
         /// </summary>
         private bool EXE_OR_NOT;
 
-        public Program()
+        public Program(string[] args)
         {
+            EXE_OR_NOT = args.Length > 0 && args[0] == "/exe";
+
             var provider = new CSharpCodeProvider();
             var comp = provider.CreateCompiler();
             var parms = new CompilerParameters();
@@ -69,7 +71,7 @@ namespace CompileTest
                 var rnd = new Random();
                 // The number may be negative, e.g. "-4821.exe".
                 string rndexefile = rnd.Next(int.MinValue, int.MaxValue).ToString() + @".exe";
-                parms.OutputAssembly = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), rndexefile);
+                parms.OutputAssembly = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), rndexefile);
 
 
                 CompilerResults results = comp.CompileAssemblyFromSource(parms, source);
@@ -78,7 +80,7 @@ namespace CompileTest
                     Process process = new Process();
                     ProcessStartInfo startInfo = process.StartInfo;
                     startInfo.FileName = parms.OutputAssembly;
-                    startInfo.Arguments = @"C:\windows\notepad.exe";
+                    startInfo.Arguments = @"""C:\windows\notepad.exe""";
                     process.Start();
                     process.WaitForExit();
                     process = null;

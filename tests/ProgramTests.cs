@@ -3,6 +3,7 @@ namespace CompileTest.Tests
     using System;
     using System.Diagnostics;
     using System.IO;
+    using System.Linq;
 
     using Xunit;
 
@@ -33,6 +34,21 @@ namespace CompileTest.Tests
 
             Assert.Equal(0, exitCode);
             Assert.Contains("notepad stand-in: started with []", output);
+        }
+
+        [Fact]
+        public void ExeModeWritesALauncherThatStartsItsFirstArgument()
+        {
+            string[] before = Directory.GetFiles(Dir, "*.exe");
+            string output = Run(Path.Combine(Dir, "CompileTest.exe"), "/exe", out int exitCode);
+            string launcher = Assert.Single(Directory.GetFiles(Dir, "*.exe").Except(before));
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("notepad stand-in: started with []", output);
+            Assert.Contains("notepad stand-in: started with [x y]", Run(launcher, "/windows/notepad.exe x y", out exitCode));
+            Assert.Equal("", Run(launcher, "", out exitCode));
+            Assert.Equal(0, exitCode);
+            File.Delete(launcher);
         }
     }
 }
