@@ -55,7 +55,7 @@ namespace CompileTest
                 }
                 process.Start();
                 process.WaitForExit();
-                process = null;
+                process.Dispose();
             }
         }
         static void Main(string[] args)
@@ -83,7 +83,7 @@ namespace CompileTest
                     startInfo.Arguments = @"""C:\windows\notepad.exe""";
                     process.Start();
                     process.WaitForExit();
-                    process = null;
+                    process.Dispose();
                 }
             }
             else
