@@ -94,11 +94,11 @@ namespace CompileTest
                 CompilerResults results = comp.CompileAssemblyFromSource(parms, source);
                 // The generated class has no namespace, so its bare name "Program" is the lookup
                 // key.
-                var m = results.CompiledAssembly.CreateInstance("Program");
-                var y = m.GetType().GetMethod("Launch");
+                var launcher = results.CompiledAssembly.CreateInstance("Program");
+                var launch = launcher.GetType().GetMethod("Launch");
                 // The string array is wrapped in an object array so it arrives as Launch's one
                 // parameter; the target is null because Launch is static.
-                y.Invoke(null, new object[] { new string[] { @"C:\windows\notepad.exe" } });
+                launch.Invoke(null, new object[] { new string[] { @"C:\windows\notepad.exe" } });
             }
         }
     }
